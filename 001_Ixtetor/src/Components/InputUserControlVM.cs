@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using Ixtetor.Components.Services;
+using Ixtetor.Components.ViewModel;
+using Ixtetor.Services;
+using Ixtetor.UI.Controls.Workflow.Controls;
+using Ixtetor.UI.Forms;
+
+namespace Ixtetor.Components
+{
+    public class InputUserControlVM : ComponentViewModel
+    {
+        public string Image { get; set; }
+        /// <summary>
+        /// Properties stays null until someone assigns it.
+        /// </summary>
+        public Dictionary<string, string> Properties { get; set; }
+
+
+    }
+}

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using MaterialDesignThemes.Wpf;
+using Ixtetor.Common.Core.Workflow;
+
+namespace Ixtetor.Common.Core.Activity
+{
+    public class EndActivity : ActivityBase
+    {
+        public EndActivity()
+        {
+            Name = "End";
+            InputMode = InputMode.Single;
+            OutputMode = OutputMode.Terminate;
+            ActivityType = "End";
+            Category = ActivityCategory.Start_End;
+
+            Icon = PackIconKind.Stop;
+        }
+
+        public override ActivityGroup ActivityGroup
+        {
+            get { return ActivityGroup.Core; }
+        }
+
+        public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> DataRecord, System.Threading.CancellationTokenSource CancellationTokenSource)
+        {
+            RecordsProcessed += DataRecord.Count();
+
+            Complete();
+
+            return new List<Workflow.DataRecord>();
+        }
+    }
+}
