@@ -49,7 +49,7 @@ namespace Ixtetor.Services
 
         public void CheckForUpgrade()
         {
-            AutoUpdater.Start("https://api.example/api/version?channel=stable&code=YOUR_FUNCTION_KEY");
+            AutoUpdater.Start($"{ServerSettings.BaseAddress}/api/version?channel=stable&code=YOUR_FUNCTION_KEY");
         }
     }
 }

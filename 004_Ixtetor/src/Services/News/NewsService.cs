@@ -22,7 +22,7 @@ namespace Ixtetor.Services.News
             };
 
             string content;
-            using (var request = await client.GetAsync("https://api.example/api/news?code=YOUR_FUNCTION_KEY"))
+            using (var request = await client.GetAsync($"{ServerSettings.BaseAddress}/api/news?code=YOUR_FUNCTION_KEY"))
             {
                 content = await request.Content.ReadAsStringAsync();
             }

@@ -14,7 +14,7 @@ namespace Ixtetor.Common.Core.Activity
             InputMode = InputMode.Single;
             OutputMode = OutputMode.Terminate;
             ActivityType = "End";
-            Category = ActivityCategory.Start_End;
+            Category = ActivityCategory.EndEvent;
 
             Icon = PackIconKind.Stop;
         }

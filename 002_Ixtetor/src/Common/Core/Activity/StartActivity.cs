@@ -12,7 +12,7 @@ namespace Ixtetor.Common.Core.Activity
             InputMode = InputMode.None;
             OutputMode = OutputMode.Multiple;
             ActivityType = "Start";
-            Category = ActivityCategory.Start_End;
+            Category = ActivityCategory.StartEvent;
             Icon = PackIconKind.Play;
         }
 

@@ -6,9 +6,7 @@ using System.Threading.Tasks;
 using System.Threading.Tasks.Dataflow;
 using Microsoft.AppCenter.Crashes;
 using Ixtetor.Common.Core;
-using Ixtetor.Common.Core.Actions;
 using Ixtetor.Common.Core.Activity;
-using Ixtetor.Common.Core.Diagnostics;
 using Ixtetor.Common.Core.Logging;
 using Ixtetor.Common.DataBlock;
 
@@ -37,7 +35,7 @@ namespace Ixtetor.Common.Core.Workflow
             };
         }
 
-        public WorkflowExecutionContext RunWorkflow(Workflow Workflow, Action<WorkflowExecutionContext> Callback = null, WorkflowExecutionContext Context = null)
+        public WorkflowExecutionContext RunWorkflow(Workflow Workflow, Action<WorkflowExecutionContext> onExecutionCompleted = null, WorkflowExecutionContext Context = null)
         {
             // Running the workflow is a blocking process
             Log("Engine Initializing", Core.Logging.LogLevel.Trace);
@@ -109,7 +107,7 @@ namespace Ixtetor.Common.Core.Workflow
 
 
             // Fire callbacks
-            Callback?.Invoke(m_context);
+            onExecutionCompleted?.Invoke(m_context);
 
             Log("Workflow execution complete", Core.Logging.LogLevel.Trace);
 
@@ -148,8 +146,8 @@ namespace Ixtetor.Common.Core.Workflow
         /// </summary>
         /// <param name="Workflow"></param>
         /// <param name="StartActivity"></param>
-        /// <param name="Callback"></param>
-        public void RefreshWorkflowDataFields(Workflow Workflow, IActivity StartActivity, Action Callback = null)
+        /// <param name="onFinished"></param>
+        public void RefreshWorkflowDataFields(Workflow Workflow, IActivity StartActivity, Action onFinished = null)
         {
             // Find potential start nodes
             IEnumerable<IActivity> startNodes = Workflow.Activities.Where(a => a.Category == ActivityCategory.StartEvent);
@@ -182,7 +180,7 @@ namespace Ixtetor.Common.Core.Workflow
             // Wait for workflow execution to complete
             Task.WaitAll(m_nodes.Values.Select(v => v.Completion).ToArray());
             // If there is a callback, run it
-            Callback?.Invoke();
+            onFinished?.Invoke();
         }
 
         /// <summary>
@@ -354,18 +352,18 @@ namespace Ixtetor.Common.Core.Workflow
             }
             else if (Activity.OutputMode == OutputMode.Branch)
             {
-                node = new BroadcastBlock<List<DataField>>((d) => Activity.GetOutput(0, d)); // Branch from the incoming data 
+                node = new BroadcastBlock<List<DataField>>((d) => Activity.Preview(d).Result); // Branch from the incoming data 
             }
             else if (Activity.OutputMode == OutputMode.Auto)
             {
-                node = new TransformBlock<List<DataField>, List<DataField>>((d) => Activity.GetOutput(0, d), new ExecutionDataflowBlockOptions
+                node = new TransformBlock<List<DataField>, List<DataField>>((d) => Activity.Preview(d), new ExecutionDataflowBlockOptions
                 {
                     MaxDegreeOfParallelism = 4,
                 });
             }
             else
             {
-                node = new TransformBlock<List<DataField>, List<DataField>>((d) => Activity.GetOutput(0, d), new ExecutionDataflowBlockOptions
+                node = new TransformBlock<List<DataField>, List<DataField>>((d) => Activity.Preview(d), new ExecutionDataflowBlockOptions
                 {
                     MaxDegreeOfParallelism = 4,
                 });

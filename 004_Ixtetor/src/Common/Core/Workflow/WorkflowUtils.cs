@@ -5,13 +5,19 @@ namespace Ixtetor.Common.Core.Workflow
 {
     public static class WorkflowUtils
     {
+        // Activities are kept with their types, as WorkflowFile keeps them.
+        private static readonly JsonSerializerSettings TypedSettings = new JsonSerializerSettings()
+        {
+            TypeNameHandling = TypeNameHandling.Auto,
+        };
+
         public static Workflow LoadWorkflow(string Filename)
         {
             var workflow = new Workflow();
 
             using (var reader = new StreamReader(new FileStream(Filename, FileMode.Open)))
             {
-                JsonConvert.DeserializeObject<WorkflowFile>(reader.ReadToEnd());
+                workflow = JsonConvert.DeserializeObject<WorkflowFile>(reader.ReadToEnd(), TypedSettings).Workflow;
             }
 
             return workflow;
@@ -21,12 +27,13 @@ namespace Ixtetor.Common.Core.Workflow
         {
             var file = new WorkflowFile
             {
-                FileName = FileName
+                FileName = FileName,
+                Workflow = Workflow
             };
 
             using (var writer = new StreamWriter(new FileStream(FileName, FileMode.Create)))
             {
-                string json = JsonConvert.SerializeObject(file);
+                string json = JsonConvert.SerializeObject(file, TypedSettings);
                 writer.Write(json);
             }
         }

@@ -1,0 +1,7 @@
+namespace Ixtetor.Common.Core.Logging;
+
+public enum LogLevel
+{
+    Trace,
+    Info,
+}

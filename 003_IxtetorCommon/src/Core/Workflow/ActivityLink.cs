@@ -1,0 +1,7 @@
+namespace Ixtetor.Common.Core.Workflow;
+
+public class ActivityLink
+{
+    public IActivity Source { get; set; }
+    public IActivity Target { get; set; }
+}

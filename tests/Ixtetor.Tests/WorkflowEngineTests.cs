@@ -1,0 +1,82 @@
+using Ixtetor.Common.Core.Activity;
+using Ixtetor.Common.Core.Workflow;
+
+namespace Ixtetor.Tests;
+
+public class WorkflowEngineTests
+{
+    [Fact]
+    public void SavedJoinWorkflowLoadsAndWritesTheJoinedRows()
+    {
+        string folder = TestFiles.NewFolder();
+        var people = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "people.csv", "Id,Name", "1,Ann", "2,Bob", "3,Cy"));
+        var cities = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "cities.csv", "Id,City", "2,Oslo", "3,Rome", "4,Lima"));
+        var join = new JoinActivity { JoinExpression = "item1.Values[\"Id\"].Equals(item2.Values[\"Id\"])" };
+        var output = TestFiles.CsvOutput(folder);
+        var workflow = TestFiles.Chain(people, join, output);
+        workflow.Activities.Insert(1, cities);
+        TestFiles.Link(workflow, cities, join);
+
+        var file = new FileInfo(Path.Combine(folder, "join.vrt"));
+        WorkflowFile.Save(new WorkflowFile { Workflow = workflow, FileVersion = "1.0.0" }, file);
+        Workflow loaded = WorkflowFile.Load(file).Workflow;
+
+        var context = TestFiles.Run(loaded);
+
+        Assert.Equal(new[] { "Id,Name,Id_1,City", "2,Bob,2,Oslo", "3,Cy,3,Rome" }, File.ReadAllLines(output.FileName));
+        Assert.IsType<JoinActivity>(loaded.Activities[2]);
+        Assert.True(context.EndTime >= context.StartTime);
+    }
+
+    [Fact]
+    public void DelayCopiesEveryRow()
+    {
+        string folder = TestFiles.NewFolder();
+        var input = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "in.csv", "Id,Name", "1,Ann", "2,Bob", "3,Cy"));
+        var output = TestFiles.CsvOutput(folder);
+
+        TestFiles.Run(TestFiles.Chain(input, new DelayActivity { DelayRate = 0.1 }, output));
+
+        Assert.Equal(new[] { "Id,Name", "1,Ann", "2,Bob", "3,Cy" }, TestFiles.ReadOutput(output));
+        Assert.Equal(3, output.RecordsProcessed);
+    }
+
+    [Fact]
+    public void StopExecutionEndsARunningWorkflowPromptly()
+    {
+        string folder = TestFiles.NewFolder();
+        var input = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "in.csv", "Id", "1"));
+        var workflow = TestFiles.Chain(input, new DelayActivity { DelayRate = 60 }, TestFiles.CsvOutput(folder));
+        var context = new WorkflowExecutionContext(workflow);
+        using var engine = new WorkflowEngine();
+
+        var run = Task.Run(() => engine.RunWorkflow(workflow, null, context));
+        Thread.Sleep(500);
+        context.StopExecution();
+
+        var ended = Assert.ThrowsAny<AggregateException>(() => run.Wait(TimeSpan.FromSeconds(10)));
+        Assert.IsAssignableFrom<OperationCanceledException>(ended.InnerException);
+    }
+
+    [Fact]
+    public void RefreshCarriesCsvHeaderFieldsDownstream()
+    {
+        string folder = TestFiles.NewFolder();
+        var input = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "in.csv", "Id,Name,City", "1,Ann,Oslo"));
+        input.RefreshCSVFilePreview();
+        var delay = new DelayActivity();
+        var output = TestFiles.CsvOutput(folder);
+        var workflow = TestFiles.Chain(input, delay, output);
+
+        using var engine = new WorkflowEngine();
+        engine.RefreshWorkflowDataFields(workflow, input);
+
+        var deadline = DateTime.Now.AddSeconds(10);
+        while (output.Fields.Count < 3 && DateTime.Now < deadline)
+        {
+            Thread.Sleep(50);
+        }
+        Assert.Equal(new[] { "Id", "Name", "City" }, output.Fields.Select(f => f.Name));
+        Assert.Equal(new[] { "Id", "Name", "City" }, delay.Fields.Select(f => f.Name));
+    }
+}
