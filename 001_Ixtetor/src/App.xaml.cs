@@ -17,7 +17,6 @@ using Ixtetor.Services.License;
 using Ixtetor.Services.News;
 using Ixtetor.Services.Workflow;
 using Ixtetor.UI.Window;
-using Ixtetor.ViewModels.StartScreen;
 
 namespace Ixtetor
 {

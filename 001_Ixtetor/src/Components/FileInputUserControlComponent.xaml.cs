@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Ixtetor.Common.Core.Workflow;
 using Ixtetor.Components.ViewModel;
-using Ixtetor.UI.Controls.Workflow.Controls;
 using Ixtetor.UI.Forms;
 
 namespace Ixtetor.Components

@@ -1,11 +1,8 @@
 using System.Windows;
 using System.Windows.Controls;
-using Ixtetor.Common.Core.Modules;
 using Ixtetor.Common.Core.Workflow;
-using Ixtetor.Components.Services;
 using Ixtetor.Components.View;
 using Ixtetor.Components.ViewModel;
-using Ixtetor.UI.Controls.Workflow.Controls;
 
 namespace Ixtetor.Components
 {

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using Ixtetor.Components.Services;
 using Ixtetor.Components.ViewModel;
 using Ixtetor.Services;
-using Ixtetor.UI.Controls.Workflow.Controls;
 using Ixtetor.UI.Forms;
 
 namespace Ixtetor.Components

@@ -222,14 +222,14 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         }
 
         /// <summary>
-        /// The owning node is found by port Id, so port Ids must be unique across all nodes.
+        /// The owning node is found by the port itself.
         /// Back-end links are keyed by the node pair, not the port. A second canvas connection
         /// between the same two nodes adds no second link, but it still refreshes the preview.
         /// </summary>
         private void UpdateWorkflowConnection(ConnectionViewModel c)
         {
-            var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x.Id == c.Input.Id));
-            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x.Id == c.Output.Id));
+            var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x == c.Input));
+            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
             if (targetViewModel != null && SourceViewModel != null)
             {
                 var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == SourceViewModel.Id);
@@ -255,8 +255,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
         private void RemoveWorkflowConnection(ConnectionViewModel c)
         {
-            var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x.Id == c.Input.Id));
-            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x.Id == c.Output.Id));
+            var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x == c.Input));
+            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
             if (targetViewModel != null && SourceViewModel != null)
             {
                 var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == SourceViewModel.Id);
@@ -441,7 +441,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         /// <summary>
         /// Port Ids follow the node Id. For node "abc" the inputs are "abc" and "abc_INPUT_2", and
         /// the outputs are "abc_OUTPUT_1" and "abc_OUTPUT_2". Output modes other than SimpleOutput
-        /// and DualOutput get no output port.
+        /// and DualOutput get no output port. Outputs carry these names; they are found by reference.
         /// </summary>
         private void AddActivityToModel(IActivity Activity, Point Location)
         {
@@ -484,7 +484,6 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
             {
                 var output1 = new NodeOutputViewModel
                 {
-                    Id = Node.Id + "_OUTPUT_1",
                     Name = Node.Id + "_OUTPUT_1"
                 };
                 Node.Outputs.Add(output1);
@@ -494,8 +493,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
             {
                 var output2 = new NodeOutputViewModel
                 {
-                    Name = Node.Id + "_OUTPUT_2",
-                    Id = Node.Id + "_OUTPUT_2"
+                    Name = Node.Id + "_OUTPUT_2"
                 };
                 Node.Outputs.Add(output2);
             }

@@ -8,8 +8,6 @@ using Prism.Commands;
 using Prism.Events;
 using Prism.Regions;
 using Ixtetor.Event;
-using Ixtetor.Extensions;
-using Ixtetor.Modules.EditorToolbox.ViewModels;
 using Ixtetor.Modules.WorkflowDesigner.ViewModels;
 using Ixtetor.Services.Workflow;
 
@@ -46,8 +44,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
                     int selectedIndex = this.workflowTabs.SelectedIndex;
                     var plusPosition = tabs.Count - 1;
 
-                    // The last tab acts as the + tab, unless it is also the first one
-                    if (selectedIndex != 0 && selectedIndex == plusPosition)
+                    // The last tab acts as the + tab, unless it is also the first one or is a workflow
+                    if (selectedIndex != 0 && selectedIndex == plusPosition && tabs.Last().Workflow.WorkflowName == "+")
                     {
                         var lastTab = tabs.Last();
 

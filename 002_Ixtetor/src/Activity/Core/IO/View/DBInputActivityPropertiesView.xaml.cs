@@ -1,0 +1,11 @@
+using System.Windows.Controls;
+
+namespace Ixtetor.Activity.Core.IO.View;
+
+public partial class DBInputActivityPropertiesView : UserControl
+{
+    public DBInputActivityPropertiesView()
+    {
+        InitializeComponent();
+    }
+}
