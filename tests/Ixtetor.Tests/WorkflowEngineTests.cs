@@ -29,6 +29,26 @@ public class WorkflowEngineTests
     }
 
     [Fact]
+    public void WorkflowUtilsKeepsTheWorkflowItSaves()
+    {
+        string folder = TestFiles.NewFolder();
+        var input = TestFiles.CsvInput(Path.Combine(folder, "in.csv"));
+        var workflow = TestFiles.Chain(input, new DelayActivity { DelayRate = 2.5 });
+        workflow.WorkflowName = "Throttled import";
+        workflow.ActivityLocations.Add(input.Id, new ActivityLocation { ActivityId = input.Id, Location = new System.Drawing.Point(120, 340) });
+        string fileName = Path.Combine(folder, "saved.vrt");
+
+        WorkflowUtils.SaveWorkflow(fileName, workflow);
+        Workflow loaded = WorkflowUtils.LoadWorkflow(fileName);
+
+        Assert.Equal("Throttled import", loaded.WorkflowName);
+        Assert.Equal(input.FileName, Assert.IsType<CSVImportActivity>(loaded.Activities[0]).FileName);
+        Assert.Equal(2.5, Assert.IsType<DelayActivity>(loaded.Activities[1]).DelayRate);
+        Assert.Equal((input.Id, loaded.Activities[1].Id), (loaded.Connections[0].Source.Id, loaded.Connections[0].Target.Id));
+        Assert.Equal(new System.Drawing.Point(120, 340), loaded.ActivityLocations[input.Id].Location);
+    }
+
+    [Fact]
     public void DelayCopiesEveryRow()
     {
         string folder = TestFiles.NewFolder();
