@@ -4,8 +4,6 @@ namespace MaterialDesignThemes.Wpf;
 
 public enum PackIconKind
 {
-    Placeholder,
-    Attach,
     CallSplit,
     ClockFast,
     Console,
@@ -16,12 +14,14 @@ public enum PackIconKind
     FileDelimited,
     FileDelimitedOutline,
     Filter,
+    Paperclip,
     LinkBox,
     Pencil,
     Play,
+    Shape,
     SourceFork,
     Stop,
     TextBoxOutline,
     TickCircle,
-    UnionBox,
+    VectorUnion,
 }

@@ -44,7 +44,7 @@ public abstract class ActivityBase : IActivity, INotifyPropertyChanged
         }
     }
 
-    public PackIconKind Icon { get; protected set; } = PackIconKind.Placeholder;
+    public PackIconKind Icon { get; protected set; } = PackIconKind.Shape;
 
     private AsyncObservableCollection<DataField> m_fields = new AsyncObservableCollection<DataField>();
     [JsonIgnore] public InputMode InputMode { get; protected set; }

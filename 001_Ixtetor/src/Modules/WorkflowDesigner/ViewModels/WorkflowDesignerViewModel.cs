@@ -22,6 +22,7 @@ using Ixtetor.Node;
 using Ixtetor.Services;
 using Ixtetor.Services.Workflow;
 using Microsoft.AppCenter.Analytics;
+using InputMode = Ixtetor.Common.Core.Workflow.InputMode;
 
 namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 {

@@ -36,7 +36,7 @@ namespace Ixtetor.Common.Core.Activity
             ActivityType = "End";
             Category = ActivityCategory.Flow;
 
-            Icon = PackIconKind.Attach;
+            Icon = PackIconKind.Paperclip;
         }
 
         public override ActivityGroup ActivityGroup

@@ -15,7 +15,7 @@ namespace Ixtetor.Common.Core.Activity
             OutputMode = OutputMode.Single;
             ActivityType = "Union";
             Category = ActivityCategory.Flow;
-            Icon = PackIconKind.UnionBox;
+            Icon = PackIconKind.VectorUnion;
             Description =
                 "The Union activity provides the ability to re-integrate two separate processing streams into a single stream with a super set of data fields for each record.";
         }
