@@ -79,7 +79,7 @@ public class WorkflowEngineTests
     }
 
     [Fact]
-    public void RefreshCarriesCsvHeaderFieldsDownstream()
+    public void RefreshCarriesCsvHeaderFieldsDownstreamBeforeItsCallback()
     {
         string folder = TestFiles.NewFolder();
         var input = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "in.csv", "Id,Name,City", "1,Ann,Oslo"));
@@ -87,16 +87,57 @@ public class WorkflowEngineTests
         var delay = new DelayActivity();
         var output = TestFiles.CsvOutput(folder);
         var workflow = TestFiles.Chain(input, delay, output);
-
         using var engine = new WorkflowEngine();
-        engine.RefreshWorkflowDataFields(workflow, input);
 
-        var deadline = DateTime.Now.AddSeconds(10);
-        while (output.Fields.Count < 3 && DateTime.Now < deadline)
-        {
-            Thread.Sleep(50);
-        }
+        Refresh(engine, workflow, input);
         Assert.Equal(new[] { "Id", "Name", "City" }, output.Fields.Select(f => f.Name));
         Assert.Equal(new[] { "Id", "Name", "City" }, delay.Fields.Select(f => f.Name));
+
+        // A second refresh on the same engine follows a link added since the first.
+        var sampling = new SamplingActivity();
+        workflow.Activities.Add(sampling);
+        TestFiles.Link(workflow, delay, sampling);
+        Refresh(engine, workflow, input);
+        Assert.Equal(new[] { "Id", "Name", "City" }, sampling.Fields.Select(f => f.Name));
+    }
+
+    private static void Refresh(WorkflowEngine Engine, Workflow Workflow, IActivity Start)
+    {
+        var finished = new ManualResetEventSlim();
+        Engine.RefreshWorkflowDataFields(Workflow, Start, onFinished: finished.Set);
+        Assert.True(finished.Wait(TimeSpan.FromSeconds(10)), "the refresh did not finish");
+    }
+
+    [Fact]
+    public void ASecondRunOnTheSameEngineWritesTheNewRows()
+    {
+        string folder = TestFiles.NewFolder();
+        string inFile = TestFiles.WriteCsv(folder, "in.csv", "Id,Name", "1,Ann");
+        var output = TestFiles.CsvOutput(folder);
+        var workflow = TestFiles.Chain(TestFiles.CsvInput(inFile), output);
+        using var engine = new WorkflowEngine();
+
+        engine.RunWorkflow(workflow);
+        TestFiles.WriteCsv(folder, "in.csv", "Id,Name", "2,Bob");
+        workflow.Reset();
+        Assert.True(Task.Run(() => engine.RunWorkflow(workflow)).Wait(TimeSpan.FromSeconds(60)), "the second run did not complete");
+
+        Assert.Equal(new[] { "Id,Name", "2,Bob" }, TestFiles.ReadOutput(output));
+    }
+
+    [Fact]
+    public void ALinkBackToAnEarlierActivityIsBuiltOnce()
+    {
+        string folder = TestFiles.NewFolder();
+        var input = TestFiles.CsvInput(TestFiles.WriteCsv(folder, "in.csv", "Id", "1", "2"));
+        var first = new DelayActivity { DelayRate = 0 };
+        var second = new DelayActivity { DelayRate = 0 };
+        var output = TestFiles.CsvOutput(folder);
+        var workflow = TestFiles.Chain(input, first, second, output);
+        TestFiles.Link(workflow, second, first);
+
+        TestFiles.Run(workflow);
+
+        Assert.Equal(new[] { "Id", "1", "2" }, TestFiles.ReadOutput(output));
     }
 }

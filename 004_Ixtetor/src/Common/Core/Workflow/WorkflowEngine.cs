@@ -41,7 +41,12 @@ namespace Ixtetor.Common.Core.Workflow
             Log("Engine Initializing", Core.Logging.LogLevel.Trace);
 
             // Initialize new cancellation token
+            m_cancelTokenSource?.Dispose();
             m_cancelTokenSource = new CancellationTokenSource();
+
+            // Each run builds its graph afresh: the blocks of an earlier run have completed
+            m_nodes.Clear();
+            m_joinNodes.Clear();
 
             // If context is null, create a new context
             m_context = Context;
@@ -131,6 +136,7 @@ namespace Ixtetor.Common.Core.Workflow
 
                 try
                 {
+                    activity.OnLogEvent -= KeyOnOnLogEvent;
                     activity.OnLogEvent += KeyOnOnLogEvent;
                 }
                 catch (Exception ex)
@@ -149,6 +155,9 @@ namespace Ixtetor.Common.Core.Workflow
         /// <param name="onFinished"></param>
         public void RefreshWorkflowDataFields(Workflow Workflow, IActivity StartActivity, Action onFinished = null)
         {
+            // Each refresh builds its graph afresh, so that it follows the links added since the last
+            m_previewNodes.Clear();
+
             // Find potential start nodes
             IEnumerable<IActivity> startNodes = Workflow.Activities.Where(a => a.Category == ActivityCategory.StartEvent);
 
@@ -167,7 +176,7 @@ namespace Ixtetor.Common.Core.Workflow
 
             foreach (var node in branches)
             {
-                headNode.LinkTo(node);
+                headNode.LinkTo(node, new DataflowLinkOptions() { PropagateCompletion = true });
             }
 
             // Kick start the workflow
@@ -177,10 +186,16 @@ namespace Ixtetor.Common.Core.Workflow
             });
             headNode.Complete();
 
-            // Wait for workflow execution to complete
-            Task.WaitAll(m_nodes.Values.Select(v => v.Completion).ToArray());
-            // If there is a callback, run it
-            onFinished?.Invoke();
+            // A merge node completes once every node that feeds it has
+            foreach (var merge in m_previewNodes.Where(n => n.Key.InputMode == InputMode.Merge))
+            {
+                var feeds = m_previewNodes.Where(n => Workflow.Connections.Any(c => c.Source.Id == n.Key.Id && c.Target.Id == merge.Key.Id));
+                Task.WhenAll(feeds.Select(n => n.Value.Completion)).ContinueWith(t => merge.Value.Complete());
+            }
+
+            // Once the fields have flowed through every preview node, run the callback. It is not
+            // waited for here: the caller may be the thread that the fields' change notices go to.
+            Task.WhenAll(m_previewNodes.Values.Select(v => v.Completion)).ContinueWith(t => onFinished?.Invoke());
         }
 
         /// <summary>
@@ -200,7 +215,7 @@ namespace Ixtetor.Common.Core.Workflow
 
             if (m_joinNodes.ContainsKey(Activity))
             {
-                // This join node is already present; re-use it
+                // This join node is already present, with its links; re-use it
                 
                 var unifierBlock = m_joinNodes[Activity];
                 if (unifierBlock != null)
@@ -208,11 +223,13 @@ namespace Ixtetor.Common.Core.Workflow
                     targetNode = unifierBlock.Target2;
                     srcNode = unifierBlock.GetSourceBlock();
                 }
+                return targetNode;
             }
             else if (m_nodes.ContainsKey(Activity))
             {
-                // This node is already present; re-use it
+                // This node is already present, with its links; re-use it
                 targetNode = m_nodes[Activity] as ITargetBlock<IEnumerable<DataRecord>>;
+                return targetNode;
             }
             else
             {
@@ -278,8 +295,9 @@ namespace Ixtetor.Common.Core.Workflow
                             }
                             else if (Activity.OutputMode == OutputMode.Auto)
                             {
-                                // Every program is free to create new data
-                                targetNode = new BroadcastBlock<IEnumerable<DataRecord>>((d) => Activity.Process(d, null));
+                                // Every program is free to create new data: the activity processes the
+                                // records once for each linked activity, so each gets its own
+                                targetNode = new BroadcastBlock<IEnumerable<DataRecord>>((d) => Activity.Process(d, CancelTokenSource));
                             }
 
                             break;
@@ -382,9 +400,16 @@ namespace Ixtetor.Common.Core.Workflow
                 {
                     if (CreateWorkflowPreviewGraph(Workflow, connectedNode) is ITargetBlock<List<DataField>> next)
                     {
-                        node.LinkTo(next);
+                        // Completion flows on, but a merge node waits for all of its feeds
+                        node.LinkTo(next, new DataflowLinkOptions() { PropagateCompletion = connectedNode.InputMode != InputMode.Merge });
                     }
                 }
+            }
+
+            // A node that feeds nothing is drained, so that it can complete
+            if (!workflowNode.Any())
+            {
+                node.LinkTo(DataflowBlock.NullTarget<List<DataField>>());
             }
 
             return node;
@@ -434,6 +459,8 @@ namespace Ixtetor.Common.Core.Workflow
             {
                 Crashes.TrackError(e);
             }
+
+            m_cancelTokenSource?.Dispose();
         }
     }
 }
