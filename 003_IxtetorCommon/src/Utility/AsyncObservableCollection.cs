@@ -30,8 +30,8 @@ public class AsyncObservableCollection<T> : ObservableCollection<T>
     protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
     {
         // Send is synchronous, so a caller on another thread blocks until the creator thread's
-        // handlers have run.
-        if (SynchronizationContext.Current == _synchronizationContext)
+        // handlers have run. A creator thread without a context has none to send to.
+        if (_synchronizationContext == null || SynchronizationContext.Current == _synchronizationContext)
         {
             // Execute the PropertyChanged event on the current thread
             RaiseCollectionChanged(e);
@@ -51,7 +51,7 @@ public class AsyncObservableCollection<T> : ObservableCollection<T>
 
     protected override void OnPropertyChanged(PropertyChangedEventArgs e)
 	{
-		if (SynchronizationContext.Current == _synchronizationContext)
+		if (_synchronizationContext == null || SynchronizationContext.Current == _synchronizationContext)
 		{
 			// Execute the PropertyChanged event on the current thread
 			RaisePropertyChanged(e);

@@ -83,7 +83,9 @@ public abstract class ActivityBase : IActivity, INotifyPropertyChanged
         get => m_fields;
         set
         {
+            m_fields.CollectionChanged -= Fields_CollectionChanged;
             m_fields = value;
+            m_fields.CollectionChanged += Fields_CollectionChanged;
             OnPropertyChanged(nameof(Fields));
         }
     }

@@ -59,6 +59,11 @@ namespace Ixtetor.Common.Core.Activity
         public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> input, CancellationTokenSource CancellationTokenSource)
         {
             ExecutionStatus = ActivityExecutionStatus.Running;
+            foreach (var record in input)
+            {
+                AddRecordTobatch(record);
+            }
+
             var results = new List<DataRecord>();
             if (GetRecordBatchCount() >= (BatchCount > 0 ? BatchCount : Int32.MaxValue) || ExecutionStatus == ActivityExecutionStatus.Complete)
             {
@@ -67,6 +72,12 @@ namespace Ixtetor.Common.Core.Activity
             }
 
             return results;
+        }
+
+        public override void Reset()
+        {
+            base.Reset();
+            batchedRecords.Clear();
         }
     }
 }

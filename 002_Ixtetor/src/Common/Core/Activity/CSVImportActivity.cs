@@ -105,7 +105,12 @@ namespace Ixtetor.Common.Core.Activity
                         catch (Exception)
                         {
                             ErroredRecords++;
-                            if (!ContinueOnError) CancellationTokenSource.Cancel();
+                            if (!ContinueOnError)
+                            {
+                                ExecutionStatus = ActivityExecutionStatus.Faulted;
+                                CancellationTokenSource.Cancel();
+                                throw;
+                            }
                         }
                         RecordsProcessed++;
                     }
@@ -133,9 +138,9 @@ namespace Ixtetor.Common.Core.Activity
             foreach (string field in Fields)
             {
                 string fieldName = field;
-                if (HeaderFields.Any(a => a.ToUpper() == field.ToUpper()))
+                for (int copy = 2; HeaderFields.Any(a => a.ToUpper() == fieldName.ToUpper()); copy++)
                 {
-                    fieldName = $"{field}_{HeaderFields.Count(a => a.ToUpper() == field.ToUpper()) + 1}";
+                    fieldName = $"{field}_{copy}";
                 }
                 if (HeaderFields.All(a => a.ToUpper() != fieldName.ToUpper())) HeaderFields.Add(fieldName);
             }

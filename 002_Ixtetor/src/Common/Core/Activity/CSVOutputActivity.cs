@@ -70,6 +70,7 @@ namespace Ixtetor.Common.Core.Activity
         {
             base.Reset();
             clearedExistingFile = false;
+            HeaderWritten = false;
             _writer = null;
         }
 
@@ -98,11 +99,11 @@ namespace Ixtetor.Common.Core.Activity
                     {
                         if (!HeaderWritten)
                         {
-                            string header = string.Join(Delimiter, item.Fields.Keys);
+                            string header = string.Join(Delimiter, item.Fields.Keys.Select(Enclose));
                             _writer.WriteLine(header);
                             HeaderWritten = true;
                         }
-                        _writer.WriteLine(string.Join(Delimiter, item.Values.Values));
+                        _writer.WriteLine(string.Join(Delimiter, item.Values.Values.Select(Enclose)));
                         RecordsProcessed++;
                     }
                     _writer.Flush();
@@ -116,14 +117,29 @@ namespace Ixtetor.Common.Core.Activity
                         CancellationTokenSource.Cancel(); 
                     }
                 }
+                bool faulted = ExecutionStatus == ActivityExecutionStatus.Faulted;
                 Complete();
-                ExecutionStatus = ActivityExecutionStatus.Success;
+                ExecutionStatus = faulted ? ActivityExecutionStatus.Faulted : ActivityExecutionStatus.Success;
                 return result;
             }
             catch (Exception ex)
             {
                 throw ex;
             }
+        }
+
+        /// <summary>
+        /// A value is enclosed in quotes, its quotes doubled, when FieldsEnclosedQuotes is set or it
+        /// holds the delimiter, a quote or a line break.
+        /// </summary>
+        private string Enclose(object? Value)
+        {
+            string text = Value?.ToString() ?? string.Empty;
+            if (FieldsEnclosedQuotes || text.IndexOfAny(new[] { Delimiter, '"', '\r', '\n' }) >= 0)
+            {
+                return "\"" + text.Replace("\"", "\"\"") + "\"";
+            }
+            return text;
         }
 
         public override void Complete()

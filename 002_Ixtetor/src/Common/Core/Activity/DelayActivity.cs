@@ -45,7 +45,7 @@ namespace Ixtetor.Common.Core.Activity
         {
             var results = new List<DataRecord>();
 
-            Thread.Sleep((int)(m_delayRate * 1000));
+            CancellationTokenSource.Token.WaitHandle.WaitOne((int)(m_delayRate * 1000));
 
             Complete();
 

@@ -72,7 +72,10 @@ namespace Ixtetor.Common.Core.Activity
                 }
             }
             else
+            {
+                Complete();
                 return new List<DataRecord>();
+            }
 
             Complete();
 
