@@ -9,9 +9,14 @@ namespace AutoUpdaterDotNET;
 
 public delegate void ParseUpdateInfoHandler(ParseUpdateInfoEventArgs args);
 
+public delegate void ApplicationExitEventHandler();
+
 public static class AutoUpdater
 {
     public static event ParseUpdateInfoHandler ParseUpdateInfoEvent;
+
+    // Raised by the real library before it installs an update; this stand-in installs none.
+    public static event ApplicationExitEventHandler ApplicationExitEvent;
 
     public static Size? UpdateFormSize { get; set; }
 

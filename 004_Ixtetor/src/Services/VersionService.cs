@@ -19,6 +19,7 @@ namespace Ixtetor.Services
                 1000);
 
             AutoUpdater.ParseUpdateInfoEvent += AutoUpdater_ParseUpdateInfoEvent;
+            AutoUpdater.ApplicationExitEvent += AutoUpdater_ApplicationExitEvent;
             AutoUpdater.UpdateFormSize = maximize;
         }
 

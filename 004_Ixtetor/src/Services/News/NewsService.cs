@@ -13,7 +13,7 @@ namespace Ixtetor.Services.News
         public async Task<NewsCollection> GetNews()
         {
             // Retrieve the news
-            HttpClient client = new()
+            using HttpClient client = new()
             {
                 DefaultRequestHeaders =
                 {
