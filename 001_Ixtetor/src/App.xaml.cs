@@ -25,9 +25,11 @@ namespace Ixtetor
     /// </summary>
     public partial class App : PrismApplication
     {
+        private static NavigationService m_navigationService;
+
         public static NavigationService NavigationService
         {
-            get { return NavigationService; }
+            get { return m_navigationService; }
         }
 
         protected override void RegisterTypes(IContainerRegistry containerRegistry)

@@ -12,10 +12,9 @@ namespace Ixtetor.Components
     {
         public FileInputUserControlComponent()
         {
-            // The base constructor has already created its own InputUserControlVM and made it the
-            // DataContext. This is a separate instance, stored on the VM property that
-            // InputUserControlComponent declares.
-            VM = new InputUserControlVM();
+            // The base constructor has already created its InputUserControlVM and made it the
+            // DataContext; it is stored on the VM property that InputUserControlComponent declares.
+            VM = (InputUserControlVM)DataContext;
             VM.Image = "/Content/Images/move1.jpg";
             // The full type name is stored, here "Ixtetor.Components.FileInputUserControlComponent";
             // a subclass would store its own name instead.

@@ -9,7 +9,7 @@ namespace Ixtetor.Helpers
     {
         /// <summary>
         /// Every node counts as 200 by 200, whatever its drawn size. Nodes at (10,20) and (300,50)
-        /// with padding 5 give (5,15,500,240); snapping leaves X 0 and Y 15. An empty list leaves
+        /// with padding 5 give (5,15,500,240); snapping gives (0,15,505,240). An empty list leaves
         /// the extremes unset, and Rect rejects the resulting negative width.
         /// </summary>
         public static Rect GetBoundingBox(this IList<IxtetorComponent> nodes, double padding = 0.0, int gridCellSize = 15)
@@ -44,9 +44,14 @@ namespace Ixtetor.Helpers
 
             var rect = new Rect(left - padding, top - padding, right - left + padding * 2.0, bottom - top + padding * 2.0);
 
-            // Integer division snaps toward zero: 37 becomes 30, and -37 becomes -30.
-            rect.X = (int)rect.X / gridCellSize * gridCellSize;
-            rect.Y = (int)rect.Y / gridCellSize * gridCellSize;
+            // The origin snaps down to the grid, 37 to 30 and -37 to -45, and the box grows by as
+            // much, so it still covers every node.
+            var x = Math.Floor(rect.X / gridCellSize) * gridCellSize;
+            var y = Math.Floor(rect.Y / gridCellSize) * gridCellSize;
+            rect.Width += rect.X - x;
+            rect.Height += rect.Y - y;
+            rect.X = x;
+            rect.Y = y;
             return rect;
         }
 

@@ -88,6 +88,7 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
 
                 OnPropertyChanged(new PropertyChangedEventArgs("SaveAvailable"));
                 OnPropertyChanged(new PropertyChangedEventArgs("RunWorkflowAvailable"));
+                OnPropertyChanged(new PropertyChangedEventArgs("StopWorkflowAvailable"));
             });
         }
 
@@ -160,7 +161,7 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
                 {
                     // The chosen path travels to the designer as the navigation parameter named
                     // filename.
-                    m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters("filename=" + dialog.FileName));
+                    m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters { { "filename", dialog.FileName } });
                 }
             }
         }

@@ -43,7 +43,7 @@ namespace Ixtetor.Modules.StartScreen.ViewModels
         private void QuickOpenWorkflow(string obj)
         {
             // The path is passed as the navigation parameter named filename.
-            m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters("filename=" + obj));
+            m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters { { "filename", obj } });
         }
 
         private void OpenProject()
@@ -55,7 +55,7 @@ namespace Ixtetor.Modules.StartScreen.ViewModels
 
             if (dialog.ShowDialog() == true)
             {
-                m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters("filename=" + dialog.FileName));
+                m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters { { "filename", dialog.FileName } });
             }
 
         }

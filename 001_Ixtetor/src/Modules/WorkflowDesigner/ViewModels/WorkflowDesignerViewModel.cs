@@ -139,7 +139,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
             });
             m_eventBus.GetEvent<ClearWorkflowConsoleEvent>().Subscribe(() =>
             {
-                m_consoleContent.Clear();
+                lock (m_consoleContent) m_consoleContent.Clear();
                 OnPropertyChanged(nameof(ConsoleContent));
             });
         }
@@ -165,7 +165,11 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
         public List<IxtetorNodeViewModel> NetworkNodes { get; private set; } = new List<IxtetorNodeViewModel>();
 
-        public string ConsoleContent => m_consoleContent.ToString();
+        // The engine writes the console on its worker thread, so every use of it takes its lock.
+        public string ConsoleContent
+        {
+            get { lock (m_consoleContent) return m_consoleContent.ToString(); }
+        }
 
         public Workflow Workflow { get; set; }
 
@@ -287,7 +291,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
                     // One console line per engine message, for example "<general date/time> |
                     // <activity> | <level> | <message>". The date format follows the current
                     // culture.
-                    m_consoleContent.Append($"{args.Timestamp.ToString("G")} | {args.ActivityName} | {args.Level.GetDescription()} | {args.Message}\n");
+                    lock (m_consoleContent) m_consoleContent.Append($"{args.Timestamp.ToString("G")} | {args.ActivityName} | {args.Level.GetDescription()} | {args.Message}\n");
                     OnPropertyChanged(nameof(ConsoleContent));
                 };
 
@@ -360,7 +364,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
                     FileVersion = "1.0.0",
                 };
 
-                WorkflowFile.Save(WorkflowFile, obj);
+                SaveNodePositions(newWF);
+                WorkflowFile.Save(newWF, obj);
                 WorkflowFile = newWF;
 
                 IsWorkflowDirty = false;
@@ -507,7 +512,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
         /// <summary>
         /// Ports are picked by order, not read from the file. The link uses the first unconnected
-        /// input on the target and the first unconnected output on the source. Adding it fires
+        /// input on the target and the first unconnected output on the source, else its first
+        /// output, which takes any number of links. Adding it fires
         /// UpdateWorkflowConnection, which finds the back-end link already present and only runs a
         /// preview.
         /// </summary>
@@ -523,7 +529,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
                 var input = TargetActivity.Inputs.Items.FirstOrDefault(i => i.Connections.Count == 0);
                 if (input != null)
                 {
-                    var output = SourceActivity.Outputs.Items.FirstOrDefault(o => o.Connections.Count == 0);
+                    var output = SourceActivity.Outputs.Items.FirstOrDefault(o => o.Connections.Count == 0) ?? SourceActivity.Outputs.Items.First();
                     NodeNetwork.Connections.Add(new ConnectionViewModel(NodeNetwork, input, output));
                 }
             }
@@ -547,6 +553,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
                 SaveNodePositions(WorkflowFile);
 
                 WorkflowFile.Save(WorkflowFile, new FileInfo(WorkflowFile.AbsoluteFileName));
+                IsWorkflowDirty = false;
             }
             else
             {
@@ -570,6 +577,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
                     SaveNodePositions(newWorkflowFile);
                     WorkflowFile.Save(newWorkflowFile, newFile);
+                    WorkflowFile = newWorkflowFile;
+                    IsWorkflowDirty = false;
 
                     if (m_settingsService.GetSettings().RecentWorkflows.All(w => w.FileName != sfd.FileName))
                     {

@@ -56,10 +56,8 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
 
                     if (this.workflowTabs.SelectedContent is WorkflowDesigner workflowDesigner)
                     {
-                        // Binds the designer to the view model one slot before the selected tab,
-                        // e.g. index 2 gets tabs[1]; this relies on selectedIndex being at least
-                        // 1.
-                        workflowDesigner.DataContext = tabs[selectedIndex - 1];
+                        // Binds the designer to the selected tab's view model.
+                        workflowDesigner.DataContext = tabs[selectedIndex];
                     }
                 }
 
@@ -72,7 +70,9 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
         private void ConvertPlusToNewTab(WorkflowDesignerViewModel tab)
         {
             tab.Workflow.WorkflowName = "New Workflow";
-            this.TabIndex++;
+            AddNewPlusButton();
+            // Adding the + tab selects it; the converted tab stays the selected one.
+            ((WorkflowDesigerManagerViewModel)DataContext).SelectedWorkflow = tab;
         }
 
         private void AddNewPlusButton()

@@ -19,13 +19,13 @@ public partial class CSVOutputActivityPropertiesView : UserControl
 
     private void ChooseFile()
     {
-        var openFileDialog = new OpenFileDialog();
+        var saveFileDialog = new SaveFileDialog();
 
-        bool? result = openFileDialog.ShowDialog();
+        bool? result = saveFileDialog.ShowDialog();
         if (result == true)
         {
-            (DataContext as CSVOutputActivity).FileName = openFileDialog.FileName;
-            txtFileName.Text = openFileDialog.FileName;
+            (DataContext as CSVOutputActivity).FileName = saveFileDialog.FileName;
+            txtFileName.Text = saveFileDialog.FileName;
         }
     }
 }

@@ -15,12 +15,17 @@ namespace Ixtetor.Activity.Core.Flow.View
         {
             InitializeComponent();
             editor.TextArea.TextEntered += TextAreaOnTextEntered;
+            // Deletions, cuts and completions change the text without entering any.
+            editor.TextChanged += (sender, e) =>
+            {
+                if (DataContext is JoinActivity join) join.JoinExpression = editor.Text;
+            };
             DataContextChanged += JoinActivityPropertyView_DataContextChanged;
         }
 
         private void JoinActivityPropertyView_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
         {
-            editor.Text = (DataContext as JoinActivity).JoinExpression;
+            editor.Text = (DataContext as JoinActivity)?.JoinExpression ?? string.Empty;
         }
 
         private void TextAreaOnTextEntered(object sender, TextCompositionEventArgs e)
