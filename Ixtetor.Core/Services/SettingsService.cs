@@ -31,7 +31,7 @@ namespace Ixtetor.Services
                 var settings = File.ReadAllText("settings.dat");
                 var decrypted = AESProvider.DecryptString(key.PadRight(32, 'v'), settings);
 
-                m_settings = Newtonsoft.Json.JsonConvert.DeserializeObject<Settings>(decrypted);
+                m_settings = JsonConvert.DeserializeObject<Settings>(decrypted);
 
                 return m_settings;
             }

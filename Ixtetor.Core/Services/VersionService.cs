@@ -14,13 +14,9 @@ namespace Ixtetor.Services
 
         public VersionService()
         {
-            Size maximize = new Size(
-                1500,
-                1000);
-
             AutoUpdater.ParseUpdateInfoEvent += AutoUpdater_ParseUpdateInfoEvent;
             AutoUpdater.ApplicationExitEvent += AutoUpdater_ApplicationExitEvent;
-            AutoUpdater.UpdateFormSize = maximize;
+            AutoUpdater.UpdateFormSize = new Size(1500, 1000);
         }
 
         private void AutoUpdater_ParseUpdateInfoEvent(ParseUpdateInfoEventArgs args)

@@ -22,9 +22,9 @@ namespace Ixtetor.Services.News
             };
 
             string content;
-            using (var request = await client.GetAsync($"{ServerSettings.BaseAddress}/api/news?code=YOUR_FUNCTION_KEY"))
+            using (var response = await client.GetAsync($"{ServerSettings.BaseAddress}/api/news?code=YOUR_FUNCTION_KEY"))
             {
-                content = await request.Content.ReadAsStringAsync();
+                content = await response.Content.ReadAsStringAsync();
             }
 
             NewsCollection collection = new NewsCollection
@@ -32,9 +32,7 @@ namespace Ixtetor.Services.News
                 Timestamp = DateTime.Now,
             };
 
-            var news = JsonConvert.DeserializeObject<List<NewsItem>>(content);
-
-            collection.News = news;
+            collection.News = JsonConvert.DeserializeObject<List<NewsItem>>(content);
 
             return collection;
         }

@@ -10,7 +10,7 @@ using Ixtetor.Common.Core.Workflow;
 
 namespace Ixtetor.Common.Core.Activity
 {
-    public class BatchActivity : Activity.ActivityBase
+    public class BatchActivity : ActivityBase
     {
         private List<DataRecord> batchedRecords = new List<DataRecord>();
         private int m_batchCount;
@@ -45,7 +45,7 @@ namespace Ixtetor.Common.Core.Activity
         }
 
         [MethodImpl(MethodImplOptions.Synchronized)]
-        private void AddRecordTobatch(DataRecord Record)
+        private void AddRecordToBatch(DataRecord Record)
         {
             batchedRecords.Add(Record);
         }
@@ -61,7 +61,7 @@ namespace Ixtetor.Common.Core.Activity
             ExecutionStatus = ActivityExecutionStatus.Running;
             foreach (var record in input)
             {
-                AddRecordTobatch(record);
+                AddRecordToBatch(record);
             }
 
             var results = new List<DataRecord>();

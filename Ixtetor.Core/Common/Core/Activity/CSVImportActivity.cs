@@ -170,16 +170,16 @@ namespace Ixtetor.Common.Core.Activity
         public void RefreshCSVFilePreview()
         {
             HeaderFields.Clear();
-            ImportData = GetDataTabletFromCSVFile(this.FileName);
+            ImportData = GetDataTableFromCSVFile(this.FileName);
         }
 
-        private DataTable GetDataTabletFromCSVFile(string csv_file_path)
+        private DataTable GetDataTableFromCSVFile(string FilePath)
         {
             var csvData = new DataTable();
             try
             {
                 List<string> headers = new List<string>();
-                using (TextFieldParser csvParser = new TextFieldParser(csv_file_path))
+                using (TextFieldParser csvParser = new TextFieldParser(FilePath))
                 {
                     csvParser.SetDelimiters(new string[] { Delimiter.ToString() });
                     csvParser.HasFieldsEnclosedInQuotes = FieldsEnclosedQuotes;

@@ -7,7 +7,7 @@ using Ixtetor.Common.Core.Workflow;
 
 namespace Ixtetor.Common.Core.Activity
 {
-    public class DelayActivity : Activity.ActivityBase
+    public class DelayActivity : ActivityBase
     {
         private double m_delayRate = 1;
 
@@ -43,8 +43,6 @@ namespace Ixtetor.Common.Core.Activity
 
         public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> input, CancellationTokenSource CancellationTokenSource)
         {
-            var results = new List<DataRecord>();
-
             CancellationTokenSource.Token.WaitHandle.WaitOne((int)(m_delayRate * 1000));
 
             Complete();

@@ -24,13 +24,13 @@ namespace Ixtetor.Common.Core.Activity
             get { return ActivityGroup.Core; }
         }
 
-        public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> DataRecord, System.Threading.CancellationTokenSource CancellationTokenSource)
+        public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> input, System.Threading.CancellationTokenSource CancellationTokenSource)
         {
-            RecordsProcessed += DataRecord.Count();
+            RecordsProcessed += input.Count();
 
             Complete();
 
-            return new List<Workflow.DataRecord>();
+            return new List<DataRecord>();
         }
     }
 }

@@ -7,7 +7,6 @@ using MaterialDesignThemes.Wpf;
 using Microsoft.CodeAnalysis;
 using Microsoft.CodeAnalysis.CSharp.Scripting;
 using Microsoft.CodeAnalysis.Scripting;
-using Microsoft.CodeAnalysis.Text;
 using Ixtetor.Common.Core.Workflow;
 
 namespace Ixtetor.Common.Core.Activity
@@ -54,8 +53,7 @@ namespace Ixtetor.Common.Core.Activity
 
             if (!string.IsNullOrEmpty(JoinExpression))
             {
-                var joinExpression = JoinExpression;
-                joinExpression = "(item1,item2) => " + joinExpression;
+                var joinExpression = "(item1,item2) => " + JoinExpression;
                 var options = ScriptOptions.Default.AddReferences(typeof(DataRecord).Assembly);
                 var evalTask = CSharpScript.EvaluateAsync<Func<DataRecord, DataRecord, bool>>(joinExpression, options);
                 evalTask.Wait();
@@ -110,7 +108,6 @@ namespace Ixtetor.Common.Core.Activity
         {
             try
             {
-                var expStr = SourceText.From(expression);
                 var script = CSharpScript.Create(expression, ScriptOptions.Default);
                 var stateTask = script.RunAsync();
                 stateTask.Wait();
@@ -126,11 +123,11 @@ namespace Ixtetor.Common.Core.Activity
 
     public class DataRecordComparator : IEqualityComparer<DataRecord>
     {
-        private Func<DataRecord, DataRecord, bool> p;
+        private Func<DataRecord, DataRecord, bool> m_comparison;
 
-        public DataRecordComparator(Func<DataRecord, DataRecord, bool> p)
+        public DataRecordComparator(Func<DataRecord, DataRecord, bool> Comparison)
         {
-            this.p = p;
+            m_comparison = Comparison;
         }
 
         public bool Equals(DataRecord x, DataRecord y)
@@ -143,7 +140,7 @@ namespace Ixtetor.Common.Core.Activity
 
             if (object.Equals(x, y))
                 return true;
-            return p(x, y);
+            return m_comparison(x, y);
         }
 
         public int GetHashCode([DisallowNull] DataRecord obj)

@@ -4,7 +4,7 @@ using Ixtetor.Common.Core.Workflow;
 
 namespace Ixtetor.Common.Core.Activity
 {
-    public class SplitActivity : Activity.ActivityBase
+    public class SplitActivity : ActivityBase
     {
         public SplitActivity() : base()
         {

@@ -21,13 +21,13 @@ namespace Ixtetor.Common.Core.Activity
             get { return ActivityGroup.Core; }
         }
 
-        public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> DataRecord, System.Threading.CancellationTokenSource CancellationTokenSource)
+        public override IEnumerable<DataRecord> Process(IEnumerable<DataRecord> input, System.Threading.CancellationTokenSource CancellationTokenSource)
         {
             Log("Start Task - Executing");
 
             Complete();
 
-            return Workflow.DataRecord.NullDataRecords();
+            return DataRecord.NullDataRecords();
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Ixtetor.Common.Core.Workflow
         public WorkflowExecutionContext RunWorkflow(Workflow Workflow, Action<WorkflowExecutionContext> onExecutionCompleted = null, WorkflowExecutionContext Context = null)
         {
             // Running the workflow is a blocking process
-            Log("Engine Initializing", Core.Logging.LogLevel.Trace);
+            Log("Engine Initializing", LogLevel.Trace);
 
             // Initialize new cancellation token
             m_cancelTokenSource?.Dispose();
@@ -63,11 +63,11 @@ namespace Ixtetor.Common.Core.Workflow
             m_context.StartTime = DateTime.Now;
 
             // Fetch all of the start nodes
-            Log("Identifying starting nodes", Core.Logging.LogLevel.Trace);
+            Log("Identifying starting nodes", LogLevel.Trace);
             var startNodes = Workflow.Activities.Where(a => a.Category == ActivityCategory.StartEvent);
 
             // Construct an activity graph starting at each of the start nodes
-            Log("Constructing activity graph", Core.Logging.LogLevel.Trace);
+            Log("Constructing activity graph", LogLevel.Trace);
 
             var branches = new List<ITargetBlock<IEnumerable<DataRecord>>>();
             foreach (var node in startNodes)
@@ -76,11 +76,7 @@ namespace Ixtetor.Common.Core.Workflow
             }
 
 
-            Func<IEnumerable<DataRecord>, IEnumerable<DataRecord>> f = (a) =>
-            {
-                return DataRecord.NullDataRecords();
-            };
-            var headNode = new BroadcastBlock<IEnumerable<DataRecord>>(f, new DataflowBlockOptions()
+            var headNode = new BroadcastBlock<IEnumerable<DataRecord>>(a => DataRecord.NullDataRecords(), new DataflowBlockOptions()
             {
                 CancellationToken = m_cancelTokenSource.Token,
             });
@@ -96,10 +92,10 @@ namespace Ixtetor.Common.Core.Workflow
             // Debug Logging
             WireUpLogging();
 
-            Log("Workflow graph construction complete", Core.Logging.LogLevel.Trace);
+            Log("Workflow graph construction complete", LogLevel.Trace);
 
             // Start the workflow execution
-            Log("Workflow execution starting", Core.Logging.LogLevel.Trace);
+            Log("Workflow execution starting", LogLevel.Trace);
             headNode.Post(DataRecord.NullDataRecords());
             headNode.Complete();
 
@@ -114,7 +110,7 @@ namespace Ixtetor.Common.Core.Workflow
             // Fire callbacks
             onExecutionCompleted?.Invoke(m_context);
 
-            Log("Workflow execution complete", Core.Logging.LogLevel.Trace);
+            Log("Workflow execution complete", LogLevel.Trace);
 
             return m_context;
         }
@@ -136,8 +132,8 @@ namespace Ixtetor.Common.Core.Workflow
 
                 try
                 {
-                    activity.OnLogEvent -= KeyOnOnLogEvent;
-                    activity.OnLogEvent += KeyOnOnLogEvent;
+                    activity.OnLogEvent -= Activity_OnLogEvent;
+                    activity.OnLogEvent += Activity_OnLogEvent;
                 }
                 catch (Exception ex)
                 {
@@ -207,7 +203,7 @@ namespace Ixtetor.Common.Core.Workflow
         /// <returns></returns>
         private IDataflowBlock CreateWorkflowGraph(Workflow Workflow, IActivity Activity, CancellationTokenSource CancelTokenSource)
         {
-            var workflowNode = Workflow.Connections.Where(c => c.Source.Id == Activity.Id);
+            var outgoingLinks = Workflow.Connections.Where(c => c.Source.Id == Activity.Id);
 
             // Create a new activity node for further activities
             ITargetBlock<IEnumerable<DataRecord>> targetNode = null;
@@ -267,7 +263,6 @@ namespace Ixtetor.Common.Core.Workflow
                                 });
 
                                 targetNode = join.Target1;
-                                var inputNode = new BufferBlock<IEnumerable<DataRecord>>();
                                 srcNode = join.GetSourceBlock();
                                 m_joinNodes.Add(Activity, join);
                             }
@@ -322,9 +317,9 @@ namespace Ixtetor.Common.Core.Workflow
             }
 
             // Link Activity
-            foreach (var linkedActivity in workflowNode)
+            foreach (var link in outgoingLinks)
             {
-                var connectedNode = Workflow.Activities.FirstOrDefault(a => a.Id == linkedActivity.Target.Id);
+                var connectedNode = Workflow.Activities.FirstOrDefault(a => a.Id == link.Target.Id);
                 if (connectedNode != null)
                 {
                     if (CreateWorkflowGraph(Workflow, connectedNode, CancelTokenSource) is ITargetBlock<IEnumerable<DataRecord>> next)
@@ -354,7 +349,7 @@ namespace Ixtetor.Common.Core.Workflow
         private IPropagatorBlock<List<DataField>, List<DataField>> CreateWorkflowPreviewGraph(Workflow Workflow, IActivity Activity)
         {
             // Get the set of outgoing activity links
-            var workflowNode = Workflow.Connections.Where(c => c.Source.Id == Activity.Id);
+            var outgoingLinks = Workflow.Connections.Where(c => c.Source.Id == Activity.Id);
 
             IPropagatorBlock<List<DataField>, List<DataField>> node;
             if (m_previewNodes.ContainsKey(Activity))
@@ -390,10 +385,10 @@ namespace Ixtetor.Common.Core.Workflow
             m_previewNodes.Add(Activity, node);
 
             // Link Activity
-            foreach (var linkedActivity in workflowNode)
+            foreach (var link in outgoingLinks)
             {
                 // Retrieve the activity that corresponds to the linked activity
-                var connectedNode = Workflow.Activities.FirstOrDefault(a => a.Id == linkedActivity.Target.Id);
+                var connectedNode = Workflow.Activities.FirstOrDefault(a => a.Id == link.Target.Id);
 
                 // If the activity could be found, set up a link with it
                 if (connectedNode != null)
@@ -407,7 +402,7 @@ namespace Ixtetor.Common.Core.Workflow
             }
 
             // A node that feeds nothing is drained, so that it can complete
-            if (!workflowNode.Any())
+            if (!outgoingLinks.Any())
             {
                 node.LinkTo(DataflowBlock.NullTarget<List<DataField>>());
             }
@@ -421,7 +416,7 @@ namespace Ixtetor.Common.Core.Workflow
         /// </summary>
         public event EventHandler<LoggingEventArgs> OnEngineLogEvent;
 
-        private void KeyOnOnLogEvent(object sender, LoggingEventArgs e)
+        private void Activity_OnLogEvent(object sender, LoggingEventArgs e)
         {
             // Likely to be diagnostic message, let this thing float to above
             OnEngineLogEvent?.Invoke(sender, e);
@@ -430,7 +425,7 @@ namespace Ixtetor.Common.Core.Workflow
 
         private void Log(string Message, LogLevel Level)
         {
-            KeyOnOnLogEvent(this, new LoggingEventArgs(Message, $"Workflow Engine Core", DateTime.Now, Level));
+            Activity_OnLogEvent(this, new LoggingEventArgs(Message, "Workflow Engine Core", DateTime.Now, Level));
         }
 
         public void Dispose()
@@ -441,7 +436,7 @@ namespace Ixtetor.Common.Core.Workflow
 
                 try
                 {
-                    activity.OnLogEvent -= KeyOnOnLogEvent;
+                    activity.OnLogEvent -= Activity_OnLogEvent;
                 }
                 catch (Exception)
                 {

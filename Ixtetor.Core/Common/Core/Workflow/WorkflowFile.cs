@@ -15,22 +15,22 @@ namespace Ixtetor.Common.Core.Workflow
 
         public DateTimeOffset LastModified { get; set; }
 
-        public Core.Workflow.Workflow Workflow { get; set; }
+        public Workflow Workflow { get; set; }
 
         [JsonIgnore] public String AbsoluteFileName { get; set; }
 
         public bool HasBeenSaved { get; private set; }
 
-        public static WorkflowFile Load(FileInfo WorkflowFile)
+        public static WorkflowFile Load(FileInfo File)
         {
-            using (StreamReader reader = new StreamReader(new FileStream(WorkflowFile.FullName, FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8))
+            using (StreamReader reader = new StreamReader(new FileStream(File.FullName, FileMode.Open, FileAccess.Read), System.Text.Encoding.UTF8))
             {
                 WorkflowFile deserialized = JsonConvert.DeserializeObject<WorkflowFile>(reader.ReadToEnd(), new JsonSerializerSettings()
                 {
                     TypeNameHandling = TypeNameHandling.Auto,
                 });
 
-                deserialized.AbsoluteFileName = WorkflowFile.FullName;
+                deserialized.AbsoluteFileName = File.FullName;
                 deserialized.HasBeenSaved = true;
 
                 return deserialized;
