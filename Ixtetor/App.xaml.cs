@@ -9,6 +9,8 @@ using System;
 using System.Globalization;
 using System.Windows;
 using System.Windows.Navigation;
+using Ixtetor.Modules.ControlFooter;
+using Ixtetor.Modules.ControlHeader;
 using Ixtetor.Modules.StartScreen;
 using Ixtetor.Modules.WorkflowDesigner;
 using Ixtetor.Services;

@@ -86,7 +86,7 @@ namespace Ixtetor.Components.View
         private void IxtetorComponent_MouseDoubleClick(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
             // The dialog host is looked up from this node, and the returned result is not awaited.
-            var dialogResult = MaterialDesignThemes.Wpf.DialogHostEx.ShowDialog(PropertyPage, this);
+            MaterialDesignThemes.Wpf.DialogHostEx.ShowDialog(PropertyPage, this);
         }
     }
 }

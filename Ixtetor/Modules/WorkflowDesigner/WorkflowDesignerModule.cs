@@ -12,8 +12,8 @@ namespace Ixtetor.Modules.WorkflowDesigner
     {
         public void RegisterTypes(IContainerRegistry containerRegistry)
         {
-            // The view model's name does not follow the view's, so the pair is registered.
-            containerRegistry.RegisterForNavigation<WorkflowDesignerManagerView, WorkflowDesigerManagerViewModel>();
+            // Pairs the view with its view model explicitly.
+            containerRegistry.RegisterForNavigation<WorkflowDesignerManagerView, WorkflowDesignerManagerViewModel>();
         }
 
         public void OnInitialized(IContainerProvider containerProvider)

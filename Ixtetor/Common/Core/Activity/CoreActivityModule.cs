@@ -6,7 +6,6 @@ using Ixtetor.Activity.Core.Flow.View;
 using Ixtetor.Activity.Core.IO.View;
 using Ixtetor.Activity.Core.Transform.View;
 using Ixtetor.Activity.Core.Utility.View;
-using Ixtetor.Activity.Input.View;
 
 namespace Ixtetor.Common.Core.Activity
 {

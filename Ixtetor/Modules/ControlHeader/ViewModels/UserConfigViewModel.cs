@@ -28,7 +28,7 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
         /// Plain auto-properties raise no change notification, so the handlers below raise it by
         /// hand after setting them.
         /// </summary>
-        public bool IsWorkingRunning { get; set; }
+        public bool IsWorkflowRunning { get; set; }
         public ICommand AddWorkflowCommand { get; set; }
         public ICommand OpenWorkflowCommand { get; set; }
         public ICommand SaveCurrentWorkflowCommand { get; set; }
@@ -58,15 +58,15 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
             // Stop is enabled only while a workflow runs, and Run only while none does.
             m_eventBus.GetEvent<ProcessingStatusEvent>().Subscribe((ProcessingState a) =>
             {
-                IsWorkingRunning = (a == ProcessingState.RunningWorkflow);
+                IsWorkflowRunning = (a == ProcessingState.RunningWorkflow);
                 StopWorkflowAvailable = (a == ProcessingState.RunningWorkflow);
-                RunWorkflowAvailable = !IsWorkingRunning;
+                RunWorkflowAvailable = !IsWorkflowRunning;
 
                 // Notifications are raised after all three values are set, so bindings never read
                 // a half-updated state.
                 OnPropertyChanged(new PropertyChangedEventArgs("RunWorkflowAvailable"));
                 OnPropertyChanged(new PropertyChangedEventArgs("StopWorkflowAvailable"));
-                OnPropertyChanged(new PropertyChangedEventArgs("IsWorkingRunning"));
+                OnPropertyChanged(new PropertyChangedEventArgs("IsWorkflowRunning"));
             });
 
             m_eventBus.GetEvent<ViewNavigationEvent>().Subscribe((string v) =>

@@ -40,10 +40,10 @@ namespace Ixtetor.Modules.StartScreen.ViewModels
 
         }
 
-        private void QuickOpenWorkflow(string obj)
+        private void QuickOpenWorkflow(string FileName)
         {
             // The path is passed as the navigation parameter named filename.
-            m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters { { "filename", obj } });
+            m_regionManager.RequestNavigate("mainContentFrame", "WorkflowDesignerManagerView", new NavigationParameters { { "filename", FileName } });
         }
 
         private void OpenProject()

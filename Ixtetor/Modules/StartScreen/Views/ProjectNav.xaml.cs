@@ -40,7 +40,7 @@ namespace Ixtetor.Modules.StartScreen.Views
         /// Each recent-workflow button holds its file path in Tag. A null Tag or any other
         /// DataContext type throws here.
         /// </summary>
-        private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+        private void RecentWorkflowButton_OnClick(object sender, RoutedEventArgs e)
         {
             ((ProjectNavViewModel)DataContext).QuickOpenWorkflowCommand.Execute(((Button)sender).Tag.ToString());
         }

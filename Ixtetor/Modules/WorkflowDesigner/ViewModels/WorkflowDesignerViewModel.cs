@@ -234,25 +234,25 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         private void UpdateWorkflowConnection(ConnectionViewModel c)
         {
             var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x == c.Input));
-            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
-            if (targetViewModel != null && SourceViewModel != null)
+            var sourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
+            if (targetViewModel != null && sourceViewModel != null)
             {
-                var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == SourceViewModel.Id);
+                var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == sourceViewModel.Id);
                 if (existing == null)
                 {
-                    var sourceActivity = Workflow.Activities.FirstOrDefault(a => a.Id == SourceViewModel.Id);
-                    var targerActivity = Workflow.Activities.FirstOrDefault(a => a.Id == targetViewModel.Id);
-                    if (sourceActivity != null && targerActivity != null)
+                    var sourceActivity = Workflow.Activities.FirstOrDefault(a => a.Id == sourceViewModel.Id);
+                    var targetActivity = Workflow.Activities.FirstOrDefault(a => a.Id == targetViewModel.Id);
+                    if (sourceActivity != null && targetActivity != null)
                     {
                         Workflow.Connections.Add(new ActivityLink()
                         {
                             Source = sourceActivity,
-                            Target = targerActivity,
+                            Target = targetActivity,
                         });
                     }
                 }
 
-                RunEnginePreviewWorker(this, new DoWorkEventArgs(SourceViewModel.Activity));
+                RunEnginePreviewWorker(this, new DoWorkEventArgs(sourceViewModel.Activity));
             }
 
             IsWorkflowDirty = true;
@@ -261,10 +261,10 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         private void RemoveWorkflowConnection(ConnectionViewModel c)
         {
             var targetViewModel = NetworkNodes.FirstOrDefault(n => n.Inputs.Items.Any(x => x == c.Input));
-            var SourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
-            if (targetViewModel != null && SourceViewModel != null)
+            var sourceViewModel = NetworkNodes.FirstOrDefault(n => n.Outputs.Items.Any(x => x == c.Output));
+            if (targetViewModel != null && sourceViewModel != null)
             {
-                var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == SourceViewModel.Id);
+                var existing = Workflow.Connections.FirstOrDefault(x => x.Target.Id == targetViewModel.Id && x.Source.Id == sourceViewModel.Id);
                 if (existing != null)
                 {
                     Workflow.Connections.Remove(existing);
@@ -350,23 +350,23 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
             }
         }
 
-        private void SaveAsWorkflow(FileInfo obj)
+        private void SaveAsWorkflow(FileInfo File)
         {
             // A null file leaves everything unchanged, including the dirty flag.
-            if (obj != null)
+            if (File != null)
             {
-                WorkflowFile newWF = new WorkflowFile()
+                WorkflowFile newWorkflowFile = new WorkflowFile()
                 {
                     Workflow = Workflow,
                     Created = DateTimeOffset.Now,
                     LastModified = DateTimeOffset.Now,
-                    FileName = obj.Name,
+                    FileName = File.Name,
                     FileVersion = "1.0.0",
                 };
 
-                SaveNodePositions(newWF);
-                WorkflowFile.Save(newWF, obj);
-                WorkflowFile = newWF;
+                SaveNodePositions(newWorkflowFile);
+                WorkflowFile.Save(newWorkflowFile, File);
+                WorkflowFile = newWorkflowFile;
 
                 IsWorkflowDirty = false;
             }
@@ -374,23 +374,23 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
         public void LoadWorkflowFromFile(string filename)
         {
-            var r = new Random();
+            var random = new Random();
             WorkflowFile = WorkflowFile.Load(new FileInfo(filename));
             Workflow = WorkflowFile.Workflow;
             foreach (var workflowActivity in WorkflowFile.Workflow.Activities)
             {
                 // FirstOrDefault on a dictionary returns a default pair with a null Value when
-                // nothing matches. That is why kv.Value is tested rather than kv.
-                var kv = Workflow.ActivityLocations.FirstOrDefault(a => a.Value.ActivityId == workflowActivity.Id);
+                // nothing matches. That is why location.Value is tested rather than location.
+                var location = Workflow.ActivityLocations.FirstOrDefault(a => a.Value.ActivityId == workflowActivity.Id);
                 // Activities with no saved location get a random spot from 0 to 499 on each axis.
-                var p = new Point(r.Next(500), r.Next(500));
+                var position = new Point(random.Next(500), random.Next(500));
 
-                if (kv.Value != null)
+                if (location.Value != null)
                 {
-                    p = new Point(kv.Value.Location.X, kv.Value.Location.Y);
+                    position = new Point(location.Value.Location.X, location.Value.Location.Y);
                 }
 
-                AddActivityToModel(workflowActivity, p);
+                AddActivityToModel(workflowActivity, position);
             }
 
             // Connections are rebuilt only after every node exists. Both lookups into NetworkNodes
@@ -424,10 +424,10 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
             Analytics.TrackEvent("Activity_Added", properties);
 
             // this should be fine as we only resolve it if it is registered
-            var t = m_workflowService.GetRegisteredActivityTypes()[ActivityType];
+            var type = m_workflowService.GetRegisteredActivityTypes()[ActivityType];
 
             // The type needs a public parameterless constructor, or Activator throws.
-            var activity = (IActivity)Activator.CreateInstance(t);
+            var activity = (IActivity)Activator.CreateInstance(type);
             activity.Id = Guid.NewGuid().ToString();
 
             Workflow.Activities.Add(activity);
@@ -521,15 +521,15 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         {
             // Throws if either activity has no node in NetworkNodes, so every node must be added
             // before this is called.
-            var SourceActivity = NetworkNodes.FirstOrDefault(n => n.Id == Source.Id);
-            var TargetActivity = NetworkNodes.FirstOrDefault(n => n.Id == Target.Id);
+            var sourceNode = NetworkNodes.FirstOrDefault(n => n.Id == Source.Id);
+            var targetNode = NetworkNodes.FirstOrDefault(n => n.Id == Target.Id);
 
-            if (SourceActivity.Outputs.Count > 0 && TargetActivity.Inputs.Count > 0)
+            if (sourceNode.Outputs.Count > 0 && targetNode.Inputs.Count > 0)
             {
-                var input = TargetActivity.Inputs.Items.FirstOrDefault(i => i.Connections.Count == 0);
+                var input = targetNode.Inputs.Items.FirstOrDefault(i => i.Connections.Count == 0);
                 if (input != null)
                 {
-                    var output = SourceActivity.Outputs.Items.FirstOrDefault(o => o.Connections.Count == 0) ?? SourceActivity.Outputs.Items.First();
+                    var output = sourceNode.Outputs.Items.FirstOrDefault(o => o.Connections.Count == 0) ?? sourceNode.Outputs.Items.First();
                     NodeNetwork.Connections.Add(new ConnectionViewModel(NodeNetwork, input, output));
                 }
             }
@@ -602,21 +602,17 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
 
                 if (!file.Workflow.ActivityLocations.ContainsKey(workflowActivity.Id))
                 {
-                    var node = new KeyValuePair<string, ActivityLocation>(
-                    (string)workflowActivity.Id,
-                    new ActivityLocation()
+                    file.Workflow.ActivityLocations.Add(workflowActivity.Id, new ActivityLocation()
                     {
                         ActivityId = workflowActivity.Id,
                         Location = new System.Drawing.Point((int)networkNode.Position.X, (int)networkNode.Position.Y)
                     });
-
-                    file.Workflow.ActivityLocations.Add(node.Key, node.Value);
                 }
                 else
                 {
                     // The existing entry is found by its ActivityId value rather than by key.
-                    KeyValuePair<string, ActivityLocation> node = file.Workflow.ActivityLocations.FirstOrDefault(a => a.Value.ActivityId == workflowActivity.Id);
-                    node.Value.Location = new System.Drawing.Point((int)networkNode.Position.X, (int)networkNode.Position.Y);
+                    KeyValuePair<string, ActivityLocation> location = file.Workflow.ActivityLocations.FirstOrDefault(a => a.Value.ActivityId == workflowActivity.Id);
+                    location.Value.Location = new System.Drawing.Point((int)networkNode.Position.X, (int)networkNode.Position.Y);
                 }
             }
         }

@@ -37,7 +37,7 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
             // here too; only changes whose source is a TabControl are handled.
             if (e.Source is TabControl)
             {
-                ObservableCollection<WorkflowDesignerViewModel> tabs = ((WorkflowDesigerManagerViewModel)DataContext).ActiveWorkflows;
+                ObservableCollection<WorkflowDesignerViewModel> tabs = ((WorkflowDesignerManagerViewModel)DataContext).ActiveWorkflows;
                 
                 if(tabs.Any())
                 {
@@ -72,12 +72,12 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
             tab.Workflow.WorkflowName = "New Workflow";
             AddNewPlusButton();
             // Adding the + tab selects it; the converted tab stays the selected one.
-            ((WorkflowDesigerManagerViewModel)DataContext).SelectedWorkflow = tab;
+            ((WorkflowDesignerManagerViewModel)DataContext).SelectedWorkflow = tab;
         }
 
         private void AddNewPlusButton()
         {
-            WorkflowDesignerViewModel tab = ((WorkflowDesigerManagerViewModel)DataContext).AddWorkflow();
+            WorkflowDesignerViewModel tab = ((WorkflowDesignerManagerViewModel)DataContext).AddWorkflow();
             tab.Workflow.WorkflowName = "+";
         }
 
@@ -106,12 +106,12 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
             {
                 var filename = navigationContext.Parameters["filename"].ToString();
 
-                ((WorkflowDesigerManagerViewModel)DataContext).AddWorkflow(filename);
+                ((WorkflowDesignerManagerViewModel)DataContext).AddWorkflow(filename);
 
             }
             else
             {
-                ((WorkflowDesigerManagerViewModel)DataContext).AddWorkflow();
+                ((WorkflowDesignerManagerViewModel)DataContext).AddWorkflow();
             }
 
             //Send the message to HeaderContext that it changed, this is used to differentiate the toolbar in header context
@@ -125,14 +125,14 @@ namespace Ixtetor.Modules.WorkflowDesigner.Views
         /// <summary>
         /// Tag holds the tab's own view model, so the icon removes the tab it sits on.
         /// </summary>
-        private void UIElement_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
+        private void CloseIcon_OnMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ((WorkflowDesigerManagerViewModel)DataContext).RemoveWorkflow(((MaterialDesignThemes.Wpf.PackIcon)sender).Tag as WorkflowDesignerViewModel);
+            ((WorkflowDesignerManagerViewModel)DataContext).RemoveWorkflow(((MaterialDesignThemes.Wpf.PackIcon)sender).Tag as WorkflowDesignerViewModel);
         }
 
-        private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+        private void AddWorkflowButton_OnClick(object sender, RoutedEventArgs e)
         {
-            ((WorkflowDesigerManagerViewModel)DataContext).AddWorkflow();
+            ((WorkflowDesignerManagerViewModel)DataContext).AddWorkflow();
 
         }
     }

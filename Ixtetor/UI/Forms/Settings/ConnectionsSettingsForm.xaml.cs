@@ -22,7 +22,7 @@ public partial class ConnectionsSettingsForm : UserControl
         DataContext = VM;
     }
 
-    private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+    private void BtnAddConnection_OnClick(object sender, RoutedEventArgs e)
     {
         DatabaseConnectorConfiguration NewConfiguration = new DatabaseConnectorConfiguration();
         // The Id is set before the dialog, which receives this object; on cancel the object is

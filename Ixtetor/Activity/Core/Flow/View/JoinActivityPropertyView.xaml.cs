@@ -34,9 +34,9 @@ namespace Ixtetor.Activity.Core.Flow.View
             {
                 completionWindow = new CompletionWindow(editor.TextArea);
                 var data = completionWindow.CompletionList.CompletionData;
-                data.Add(new MyCompletionData("Item1"));
-                data.Add(new MyCompletionData("Item2"));
-                data.Add(new MyCompletionData("Item3"));
+                data.Add(new ExpressionCompletionData("Item1"));
+                data.Add(new ExpressionCompletionData("Item2"));
+                data.Add(new ExpressionCompletionData("Item3"));
                 completionWindow.Show();
                 completionWindow.Closed += delegate {
                     completionWindow = null;

@@ -16,7 +16,7 @@ public partial class CSVImportActivityPropertiesView : UserControl
     /// A chosen file's header row becomes the activity's fields, which the designer then carries
     /// to the activities after it.
     /// </summary>
-    private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+    private void BtnBrowse_OnClick(object sender, RoutedEventArgs e)
     {
         var openFileDialog = new OpenFileDialog { Filter = "CSV files|*.csv;*.txt|All files|*.*" };
         if (openFileDialog.ShowDialog() == true && DataContext is CSVImportActivity csvImport)

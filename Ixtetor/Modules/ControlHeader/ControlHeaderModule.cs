@@ -5,7 +5,7 @@ using Ixtetor.Modules.ControlFooter.Views;
 using Ixtetor.Modules.ControlHeader.ViewModels;
 using Ixtetor.Modules.ControlHeader.Views;
 
-namespace Ixtetor.Modules.StartScreen
+namespace Ixtetor.Modules.ControlHeader
 {
     /// <summary>
     /// Prism module that puts the header toolbar into the mainHeaderFrame region.

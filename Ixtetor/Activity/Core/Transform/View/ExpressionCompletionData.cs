@@ -9,9 +9,9 @@ namespace Ixtetor.Activity.Core.Transform.View
     /// <summary>
     /// One entry of an expression editor's completion list; choosing it inserts its text.
     /// </summary>
-    public class MyCompletionData : ICompletionData
+    public class ExpressionCompletionData : ICompletionData
     {
-        public MyCompletionData(string Text)
+        public ExpressionCompletionData(string Text)
         {
             this.Text = Text;
         }

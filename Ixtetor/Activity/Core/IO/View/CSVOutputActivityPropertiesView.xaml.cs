@@ -3,7 +3,7 @@ using System.Windows.Controls;
 using Microsoft.Win32;
 using Ixtetor.Common.Core.Activity;
 
-namespace Ixtetor.Activity.Input.View;
+namespace Ixtetor.Activity.Core.IO.View;
 
 public partial class CSVOutputActivityPropertiesView : UserControl
 {
@@ -12,7 +12,7 @@ public partial class CSVOutputActivityPropertiesView : UserControl
         InitializeComponent();
     }
 
-    private void ButtonBase_OnClick(object sender, RoutedEventArgs e)
+    private void BtnBrowse_OnClick(object sender, RoutedEventArgs e)
     {
         ChooseFile();
     }
@@ -21,8 +21,7 @@ public partial class CSVOutputActivityPropertiesView : UserControl
     {
         var saveFileDialog = new SaveFileDialog();
 
-        bool? result = saveFileDialog.ShowDialog();
-        if (result == true)
+        if (saveFileDialog.ShowDialog() == true)
         {
             (DataContext as CSVOutputActivity).FileName = saveFileDialog.FileName;
             txtFileName.Text = saveFileDialog.FileName;

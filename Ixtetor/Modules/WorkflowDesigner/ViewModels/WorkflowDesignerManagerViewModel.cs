@@ -10,12 +10,12 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
     /// The open workflows, a designer tab each. The toolbar's requests act on the shown workflow,
     /// run-all on every one.
     /// </summary>
-    public class WorkflowDesigerManagerViewModel : BindableBase
+    public class WorkflowDesignerManagerViewModel : BindableBase
     {
         private readonly IContainerProvider m_container;
         private WorkflowDesignerViewModel m_selectedWorkflow;
 
-        public WorkflowDesigerManagerViewModel(IContainerProvider Container, IEventAggregator EventBus)
+        public WorkflowDesignerManagerViewModel(IContainerProvider Container, IEventAggregator EventBus)
         {
             m_container = Container;
 

@@ -4,7 +4,7 @@ using Prism.Regions;
 using Ixtetor.Modules.ControlFooter.ViewModels;
 using Ixtetor.Modules.ControlFooter.Views;
 
-namespace Ixtetor.Modules.StartScreen
+namespace Ixtetor.Modules.ControlFooter
 {
     /// <summary>
     /// Prism module that puts the footer view into the mainFooterFrame region.
