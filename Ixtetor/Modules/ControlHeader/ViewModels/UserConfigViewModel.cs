@@ -56,10 +56,10 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
             ShowSettingsWindowCommand = new DelegateCommand(ShowSettingsWindow);
 
             // Stop is enabled only while a workflow runs, and Run only while none does.
-            m_eventBus.GetEvent<ProcessingStatusEvent>().Subscribe((ProcessingState a) =>
+            m_eventBus.GetEvent<ProcessingStatusEvent>().Subscribe((ProcessingState state) =>
             {
-                IsWorkflowRunning = (a == ProcessingState.RunningWorkflow);
-                StopWorkflowAvailable = (a == ProcessingState.RunningWorkflow);
+                IsWorkflowRunning = (state == ProcessingState.RunningWorkflow);
+                StopWorkflowAvailable = (state == ProcessingState.RunningWorkflow);
                 RunWorkflowAvailable = !IsWorkflowRunning;
 
                 // Notifications are raised after all three values are set, so bindings never read
@@ -69,11 +69,11 @@ namespace Ixtetor.Modules.ControlHeader.ViewModels
                 OnPropertyChanged(new PropertyChangedEventArgs("IsWorkflowRunning"));
             });
 
-            m_eventBus.GetEvent<ViewNavigationEvent>().Subscribe((string v) =>
+            m_eventBus.GetEvent<ViewNavigationEvent>().Subscribe((string viewName) =>
             {
                 // Ordinal, case-sensitive comparison; the name must match exactly or the buttons
                 // stay disabled.
-                if (v == "WorkflowDesignerManagerView")
+                if (viewName == "WorkflowDesignerManagerView")
                 {
                     SaveAvailable = true;
                     RunWorkflowAvailable = true;

@@ -204,9 +204,9 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
         /// the preview handler so the removed node triggers no further refreshes. Nodes of other
         /// types still mark the workflow dirty.
         /// </summary>
-        private void RemoveNode(NodeViewModel NewNode)
+        private void RemoveNode(NodeViewModel RemovedNode)
         {
-            IxtetorNodeViewModel node = NewNode as IxtetorNodeViewModel;
+            IxtetorNodeViewModel node = RemovedNode as IxtetorNodeViewModel;
             if (node != null)
             {
                 // Matched by Id, so a node already missing from Workflow leaves the back-end
@@ -296,10 +296,10 @@ namespace Ixtetor.Modules.WorkflowDesigner.ViewModels
                 };
 
                 m_currentExecutionContext = new WorkflowExecutionContext(Workflow);
-                Engine.RunWorkflow(Workflow, onExecutionCompleted: (a) =>
+                Engine.RunWorkflow(Workflow, onExecutionCompleted: (context) =>
                 {
                     m_eventBus.GetEvent<ProcessingStatusEvent>().Publish(ProcessingState.Idle);
-                    m_eventBus.GetEvent<WorkflowExecutionCompletedEvent>().Publish((a));
+                    m_eventBus.GetEvent<WorkflowExecutionCompletedEvent>().Publish(context);
                     IsWorkflowRunning = false;
                 }, m_currentExecutionContext);
             }
